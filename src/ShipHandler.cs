@@ -404,7 +404,7 @@ public class ShipHandler
 				if(main.collisionHull < References.sunStrength) {
 					main.collisionHull = References.sunStrength;
 				}
-				if(main.shipState == main.shipStates.Flying) {
+				if(main.shipState == main.shipStates.Fly) {
 					main.shipState = main.shipStates.Collision;
 				}
 			}
@@ -428,7 +428,7 @@ public class ShipHandler
 			if(Vector3.Distance(s.transform.position, this.ship.transform.position) < 3f && (main.controlState != main.controlStates.Docked)) {
 				this.ship.rigidbody.velocity = new Vector3(0,0,0);
 				this.ship.rigidbody.angularVelocity = new Vector3(0, 0, 0);
-				if(main.controlState == main.controlStates.Flying) {
+				if(main.controlState == main.controlStates.Human) {
 					main.controlState = main.controlStates.Docking;					
 					SoundManager.PlaySFX(landingAudio.clip, false);
 				}
@@ -441,7 +441,7 @@ public class ShipHandler
 			s.Step();
 		}
 
-		if(main.controlState == main.controlStates.Flying) {
+		if(main.controlState == main.controlStates.Human) {
 			foreach(GameObject s in stardustArray) {
 				if(Vector3.Distance(s.transform.position, this.ship.transform.position) < 3f) {
 					Vector2 dir = new Vector2(0,0);

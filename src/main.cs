@@ -86,6 +86,7 @@ public class main : MonoBehaviour
     public void StartGame()
     {
         MenuPageGameOverHandler.victory = false;
+        astronautCount = 0;
         ClearTrack();
         BuildTRack();
         ElapsedTime = 0.0F;
@@ -281,7 +282,7 @@ public class main : MonoBehaviour
                     if (collisionHull == References.sunStrength)
                         shipHandler.PlayDamage(false);
                     else
-                        shipHandler.PlayDamage(); // Play random damage sound
+                        shipHandler.PlayDamage(true); // Play random damage sound
                     if (shield > 0.0F)
                     {
                         shield -= collisionHull;
