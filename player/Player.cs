@@ -66,7 +66,7 @@ public static class Player
         for (int i = 0; i < ui.childCount; i++)
         {
             GameObject page = ui.GetChild(i).gameObject;
-            if (!page.activeInHierarchy)
+            if (page.GetComponentsInChildren<UIWidget>().Length == 0)
                 continue;
             UIPanel panel = page.GetComponent<UIPanel>();
             screen.AppendLine(page.name + (panel == null ? "" : " (alpha " + panel.alpha.ToString("0.00") + ")"));

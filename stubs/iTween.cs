@@ -7,8 +7,7 @@ public class iTween : MonoBehaviour
 {
     public enum EaseType
     {
-        linear,
-        spring
+        linear
     }
 
     Hashtable args;

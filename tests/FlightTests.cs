@@ -80,6 +80,7 @@ public class FlightTests
         float speed = Ship.rigidbody.velocity.magnitude;
         Until(() => Game.hull < 5);
         Assert.Equal(5 - speed, Game.hull, 3);
+        Until(() => asteroid.position.x > 59);
     }
 
     [Fact]
@@ -91,6 +92,7 @@ public class FlightTests
         float speed = Ship.rigidbody.velocity.x;
         Until(() => Ship.position.x > 8);
         Assert.Equal(5 - speed, Game.hull, 3);
+        Assert.True(Get<AudioSource>("Ship/p_damage").isPlaying);
         Assert.True(Active("Objects/TrashOut"));
         Until(() => main.controlState == main.controlStates.Docking);
         Assert.Equal(5f, Game.hull);
