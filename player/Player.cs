@@ -71,7 +71,7 @@ public static class Player
             UIPanel panel = page.GetComponent<UIPanel>();
             screen.AppendLine(page.name + (panel == null ? "" : " (alpha " + panel.alpha.ToString("0.00") + ")"));
             foreach (UIButton button in page.GetComponentsInChildren<UIButton>())
-                screen.AppendLine("  button " + button.name);
+                screen.AppendLine("  button " + button.name + (button.defaultColor.b < 1 ? ", colour " + button.defaultColor : ""));
             foreach (UILabel label in page.GetComponentsInChildren<UILabel>())
                 screen.AppendLine("  label " + label.name + ": " + label.text);
             foreach (UISprite sprite in page.GetComponentsInChildren<UISprite>().Where(o => o.spriteName != ""))
