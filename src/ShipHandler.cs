@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
@@ -158,14 +159,14 @@ public class ShipHandler
 				Debug.Log ("values:"+ values[6]+"," +values[7]+"," +values[8]);
                 if (background != null)
                 {
-                    background.transform.position = new Vector3(float.Parse(values[0]), float.Parse(values[1]), float.Parse(values[2]));
-                    background.transform.localScale = new Vector3(float.Parse(values[3]), float.Parse(values[4]), float.Parse(values[5]));
-                    background.transform.Rotate(new Vector3(float.Parse(values[6]), float.Parse(values[7]), float.Parse(values[8])));
+                    background.transform.position = new Vector3(float.Parse(values[0], CultureInfo.InvariantCulture), float.Parse(values[1], CultureInfo.InvariantCulture), float.Parse(values[2], CultureInfo.InvariantCulture));
+                    background.transform.localScale = new Vector3(float.Parse(values[3], CultureInfo.InvariantCulture), float.Parse(values[4], CultureInfo.InvariantCulture), float.Parse(values[5], CultureInfo.InvariantCulture));
+                    background.transform.Rotate(new Vector3(float.Parse(values[6], CultureInfo.InvariantCulture), float.Parse(values[7], CultureInfo.InvariantCulture), float.Parse(values[8], CultureInfo.InvariantCulture)));
                 }
 			}
 			if (lineTrimmed.Length >= "Fuel=".Length&&lineTrimmed.Substring(0, "Fuel=".Length).Equals("Fuel=")) {
 				String mStr = lineTrimmed.Substring("Fuel=".Length);
-				fuel=float.Parse(mStr);
+				fuel=float.Parse(mStr, CultureInfo.InvariantCulture);
 				Debug.Log ("Fuel='" + mStr + "', converted=" + fuel);
 			}
 			if(lineTrimmed.Length >= (trackNo.ToString() + "{").Length && lineTrimmed.Substring(0, (trackNo.ToString() + "{").Length).Equals( trackNo.ToString() + "{" )) {

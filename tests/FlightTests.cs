@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,12 +9,17 @@ public class FlightTests
     [Fact]
     public void ATrackBecomesItsObjectsAndThePointerThrustsTheShip()
     {
+        CultureInfo device = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        device.NumberFormat.NumberDecimalSeparator = ",";
+        CultureInfo.CurrentCulture = device;
         Start();
         Fly("Star1");
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Transform objects = GameObject.Find("Objects").transform;
         Assert.Equal(new Vector3(15, -3, 0), objects.Find("Dock").position);
         Assert.Equal(12, objects.GetComponentsInChildren<Collider>().Count(o => o.name == "Wall_H(Clone)"));
         Assert.True(Active("BackGrounds/Nebula") && !Active("BackGrounds/Galaxy"));
+        Assert.Equal(50.5f, GameObject.Find("BackGrounds/Nebula").transform.position.z);
         Assert.Equal(10f, Game.max_fuel);
         Assert.Equal(new Vector3(3, -3, 0), Ship.position);
         Assert.True(Active("Ship/p_tap here"));
