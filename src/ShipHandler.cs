@@ -36,8 +36,6 @@ public class ShipHandler
 	public Vector2 defDockPosition = new Vector2(0, 0);
 
 	private const string EXPLOSION_SFX = "explosion_01";
-	
-	private static Dictionary<string,int> dg;
 
     public void init(int shipType){
 
